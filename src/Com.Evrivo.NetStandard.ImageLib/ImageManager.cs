@@ -46,7 +46,7 @@ namespace Com.Evrivo.NetStandard.ImageLib
             {
                 // Va lire les images dans l'ordre du nom des fichiers
                 List<Image> images = new List<Image>();
-                foreach (var entry in photosZip.Entries.OrderBy(e =>e.Name))
+                foreach (var entry in photosZip.Entries.Where(e => e.Name != "").OrderBy(e =>e.Name))
                 {
                     using (var s = entry.Open())
                     {

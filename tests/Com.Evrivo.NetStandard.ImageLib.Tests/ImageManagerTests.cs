@@ -45,6 +45,7 @@ namespace Com.Evrivo.NetStandard.ImageLib.Tests
         public void CreateImageZipFromZip_FaitLesPagesDansLOrdreDesNoms()
         {
             var photos = Zip(
+                ("photos/", null),
                 ("d.png", Unie(400, 200, Color.Yellow)),
                 ("b.png", Unie(100, 300, Color.Blue)),
                 ("a.png", Unie(400, 200, Color.Red)),

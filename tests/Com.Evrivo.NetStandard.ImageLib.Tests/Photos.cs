@@ -31,7 +31,7 @@ namespace Com.Evrivo.NetStandard.ImageLib.Tests
                 {
                     using (var entry = archive.CreateEntry(nom).Open())
                     {
-                        image.SaveAsPng(entry);
+                        image?.SaveAsPng(entry);
                     }
                 }
             }
